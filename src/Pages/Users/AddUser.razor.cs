@@ -68,21 +68,21 @@ namespace IxreTec.Client.Pages.Users
             // Each RenderTextField call reuses sequence numbers 0 to 11. Wrapping each call in its
             // own region keeps those numbers from clashing in the diff.
             builder.OpenRegion(1);
-            RenderTextField(builder, "نام کاربری", "text",
+            FormFields.RenderTextField(builder, this, "نام کاربری", "text",
                 RegistrationRequest.UserName,
                 value => RegistrationRequest.UserName = value,
                 () => RegistrationRequest.UserName);
             builder.CloseRegion();
 
             builder.OpenRegion(2);
-            RenderTextField(builder, "گذرواژه", "password",
+            FormFields.RenderTextField(builder, this, "گذرواژه", "password",
                 RegistrationRequest.Password,
                 value => RegistrationRequest.Password = value,
                 () => RegistrationRequest.Password);
             builder.CloseRegion();
 
             builder.OpenRegion(3);
-            RenderTextField(builder, "تکرار گذرواژه", "password",
+            FormFields.RenderTextField(builder, this, "تکرار گذرواژه", "password",
                 RegistrationRequest.RePassword,
                 value => RegistrationRequest.RePassword = value,
                 () => RegistrationRequest.RePassword);
@@ -143,30 +143,6 @@ namespace IxreTec.Client.Pages.Users
 
             builder.AddMarkupContent(40, "\r\n        ");
             builder.AddMarkupContent(41, "<div class=\"form-group\"><input type=\"submit\" class=\"btn btn-success\" value=\"افزودن\"></div>");
-        }
-
-        private void RenderTextField(RenderTreeBuilder builder, string label, string inputType, string currentValue, Action<string> setValue, Expression<Func<string>> field)
-        {
-            builder.AddMarkupContent(0, "\r\n        ");
-            builder.OpenElement(1, "div");
-            builder.AddAttribute(2, "class", "form-group");
-            builder.AddMarkupContent(3, $"<label>{label}</label>\r\n            ");
-            builder.OpenElement(4, "input");
-            builder.AddAttribute(5, "type", inputType);
-            builder.AddAttribute(6, "class", "form-control");
-            builder.AddAttribute(7, "value", BindConverter.FormatValue(currentValue));
-            // The binder writes through setValue. currentValue is only the value the binder starts
-            // from.
-            builder.AddAttribute(8, "onchange", EventCallback.Factory.CreateBinder<string>(this, setValue, currentValue));
-            // Marks "value" as updated by the onchange binder, so the rendered value and the model
-            // do not drift apart between renders.
-            builder.SetUpdatesAttributeName("value");
-            builder.CloseElement();
-            builder.AddMarkupContent(9, "\r\n            ");
-            builder.OpenComponent<ValidationMessage<string>>(10);
-            builder.AddAttribute(11, "For", field);
-            builder.CloseComponent();
-            builder.CloseElement();
         }
 
         public async Task CreateUser()

@@ -36,6 +36,7 @@ namespace IxreTec.Client.Tests
                 {
                     try { await http.GetAsync(address); break; }
                     catch (HttpRequestException) when (tries < 240) { await Task.Delay(500); }
+                    catch { StopServers(); throw; }
                 }
             }
             Assertions.SetDefaultExpectTimeout(15000);
@@ -51,11 +52,10 @@ namespace IxreTec.Client.Tests
         {
             await Browser.CloseAsync();
             _playwright?.Dispose();
-            foreach (var server in _servers)
-            {
-                server.Kill(entireProcessTree: true);
-            }
+            StopServers();
         }
+
+        private void StopServers() => _servers.ForEach(server => server.Kill(entireProcessTree: true));
 
         /// <summary>
         /// A fresh page (empty local storage) that has signed in on the sign-in page.

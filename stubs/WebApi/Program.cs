@@ -30,6 +30,7 @@ var users = new List<User>
     new(Guid.NewGuid().ToString(), admin["UserName"]!, admin["Password"]!, true, DateTime.Parse(admin["ExpirationDate"]!), ["Admin"]),
 };
 User? Find(string id) => users.Find(u => u.Id == id);
+var notFound = Results.NotFound(new { message = "کاربر پیدا نشد" });
 
 app.MapPost("api/Account/Login", (LoginRequest login) =>
 {
@@ -82,7 +83,7 @@ api.MapGet("DeleteUser/{id}", (string id) =>
         var user = Find(id);
         if (user is null)
         {
-            return Results.NotFound(new { message = "کاربر پیدا نشد" });
+            return notFound;
         }
         users.Remove(user);
         return Results.Ok(new { message = $"کاربر {user.UserName} حذف شد" });
@@ -96,7 +97,7 @@ api.MapPost("ChangePassword", (ChangePasswordRequest request) =>
         var user = Find(request.UserId);
         if (user is null)
         {
-            return Results.NotFound(new { message = "کاربر پیدا نشد" });
+            return notFound;
         }
         user.Password = request.Password;
         return Results.Ok(new { message = $"گذرواژه کاربر {user.UserName} تغییر کرد" });
@@ -109,7 +110,7 @@ api.MapGet("UserInfo/{id}", (string id) =>
     {
         var user = Find(id);
         return user is null
-            ? Results.NotFound(new { message = "کاربر پیدا نشد" })
+            ? notFound
             : Results.Ok(new { userId = user.Id, userName = user.UserName, isActive = user.IsActive, expirationDate = user.ExpirationDate });
     }
 });
@@ -121,7 +122,7 @@ api.MapPost("UpdateUser", (UpdateRequest request) =>
         var user = Find(request.UserId);
         if (user is null)
         {
-            return Results.NotFound(new { message = "کاربر پیدا نشد" });
+            return notFound;
         }
         (user.UserName, user.IsActive, user.ExpirationDate) = (request.UserName, request.IsActive, request.ExpirationDate);
         return Results.Ok(new { message = $"کاربر {user.UserName} ویرایش شد" });

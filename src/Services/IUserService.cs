@@ -14,7 +14,7 @@ namespace IxreTec.Client.Services
         Task<RegistrationResponse> RegisterAsync(RegistrationRequest request);
       
         Task<DeleteUserResponse> DeleteUserAsync(string userId);
-        Task ChangeUserPassword(ChangePasswordRequest request);
+        Task<bool> ChangeUserPassword(ChangePasswordRequest request);
         Task<UserInfoResponse> GetUserInfoAsync(string userId);
         Task<UpdateUserResponse> UpdateUserAsync(UpdateUserRequest updateUserRequest);
     }

@@ -77,13 +77,13 @@ namespace IxreTec.Client.Services
         }
 
         /// <summary>
-        /// The response is read but not returned, so callers never learn whether the change
-        /// succeeded.
+        /// Returns whether the server accepted the change.
         /// </summary>
-        public async Task ChangeUserPassword(ChangePasswordRequest request)
+        public async Task<bool> ChangeUserPassword(ChangePasswordRequest request)
         {
            var response =  await _httpClient.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/ChangePassword", request);
            var jsonString = await response.Content.ReadAsStringAsync();
+           return response.IsSuccessStatusCode;
         }
 
         public async Task<UserInfoResponse> GetUserInfoAsync(string userId)

@@ -50,7 +50,7 @@ namespace IxreTec.Client.Tests
 
         public async Task DisposeAsync()
         {
-            await Browser.CloseAsync();
+            await (Browser?.CloseAsync() ?? Task.CompletedTask);
             _playwright?.Dispose();
             StopServers();
         }

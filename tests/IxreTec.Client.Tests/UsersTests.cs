@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Playwright;
 using Xunit;
 using static Microsoft.Playwright.Assertions;
@@ -111,6 +112,17 @@ namespace IxreTec.Client.Tests
             await Expect(signedIn).ToHaveURLAsync(BrowserFixture.Client + "/Users/ShowAllUsers");
             var refused = await browser.SignInAsync(userName, "Old@123");
             await Expect(refused.Locator(".alert-danger")).ToHaveTextAsync("نام کاربری یا گذرواژه اشتباه است");
+
+            // Deleted from another page meanwhile: the API refuses and the page says so.
+            await Row(page, userName).Locator("text=تغییر گذرواژه").ClickAsync();
+            var other = await browser.SignInAsync();
+            await Row(other, userName).Locator("text=حذف").ClickAsync();
+            await Expect(Row(other, userName)).ToHaveCountAsync(0);
+            await BrowserFixture.Field(page, "گذرواژه جدید").FillAsync("New@123");
+            await BrowserFixture.Field(page, "تکرار گذرواژه جدید").FillAsync("New@123");
+            await page.ClickAsync("input[type=submit]");
+            await Expect(page.Locator(".alert-danger")).ToHaveTextAsync("تغییر گذرواژه انجام نشد");
+            await Expect(page).ToHaveURLAsync(new Regex("/Users/ChangePassword/"));
         }
     }
 }

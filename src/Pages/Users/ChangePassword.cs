@@ -24,6 +24,10 @@ namespace IxreTec.Client.Pages.Users
         [Parameter]
         public string UserId { get; set; }
         public ChangePasswordRequest ChangePasswordRequest { get; set; } = new ChangePasswordRequest();
+        /// <summary>
+        /// Set when the server refuses the change; shows the error alert.
+        /// </summary>
+        public bool IsFailed { get; set; }
 
         protected override void OnParametersSet()
         {
@@ -35,10 +39,14 @@ namespace IxreTec.Client.Pages.Users
             builder.AddMarkupContent(0, "<h3>تغییر گذرواژه</h3>");
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "col-md-4");
-            builder.OpenComponent<EditForm>(3);
-            builder.AddAttribute(4, "Model", (object)ChangePasswordRequest);
-            builder.AddAttribute(5, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, ChangePasswordAsync));
-            builder.AddAttribute(6, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
+            if (IsFailed)
+            {
+                builder.AddMarkupContent(3, "<div class=\"alert alert-danger\"><p>تغییر گذرواژه انجام نشد</p></div>");
+            }
+            builder.OpenComponent<EditForm>(4);
+            builder.AddAttribute(5, "Model", (object)ChangePasswordRequest);
+            builder.AddAttribute(6, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, ChangePasswordAsync));
+            builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
             builder.CloseComponent();
             builder.CloseElement();
         }
@@ -68,8 +76,11 @@ namespace IxreTec.Client.Pages.Users
 
         public async Task ChangePasswordAsync()
         {
-            await UserService.ChangeUserPassword(ChangePasswordRequest);
-            NavigationManager.NavigateTo("/Users/ShowAllUsers");
+            IsFailed = !await UserService.ChangeUserPassword(ChangePasswordRequest);
+            if (!IsFailed)
+            {
+                NavigationManager.NavigateTo("/Users/ShowAllUsers");
+            }
         }
     }
 }

@@ -14,14 +14,14 @@ namespace IxreTec.Client.Services
     public class UserService : IUserService
     {
 
-        private IHttpClientFactory _httpClient;
+        private IHttpClientFactory _httpClientFactory;
         private ICryptoService _cryptoService;
         private AuthenticationStateProvider _authenticationStateProvider;
         private ILocalStorageService _localStorageService;
 
         public UserService(IHttpClientFactory httpClientFactory, ICryptoService cryptoService, AuthenticationStateProvider authenticationStateProvider, ILocalStorageService localStorageService)
         {
-            _httpClient = httpClientFactory;
+            _httpClientFactory = httpClientFactory;
             _cryptoService = cryptoService;
             _authenticationStateProvider = authenticationStateProvider;
             _localStorageService = localStorageService;
@@ -33,7 +33,7 @@ namespace IxreTec.Client.Services
         /// </summary>
         public async Task<AuthenticationResponse> GetTokenAsync(LoginViewModel login)
         {
-            var response = await _httpClient.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("api/Account/Login", login);
+            var response = await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("api/Account/Login", login);
             // A body that deserializes to null makes the IsSuccess check throw.
             var result = await response.Content.ReadFromJsonAsync<AuthenticationResponse>();
             if (result.IsSuccess)
@@ -56,13 +56,13 @@ namespace IxreTec.Client.Services
         {
             // GetFromJsonAsync throws on a non-success status; the other calls read the body
             // whatever the status.
-            var users = await _httpClient.CreateClient("ZenbetixWebAPI").GetFromJsonAsync<List<ApplicationUsersViewModel>>("/api/users/GetAllUsers");
+            var users = await _httpClientFactory.CreateClient("ZenbetixWebAPI").GetFromJsonAsync<List<ApplicationUsersViewModel>>("/api/users/GetAllUsers");
                 return users;
         }
 
         public async Task<RegistrationResponse> RegisterAsync(RegistrationRequest request)
         {
-            var response = await _httpClient.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/Register", request);
+            var response = await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/Register", request);
             var jsonString = await response.Content.ReadAsStringAsync();
             var result = await response.Content.ReadFromJsonAsync<RegistrationResponse>();
             return result;
@@ -71,7 +71,7 @@ namespace IxreTec.Client.Services
         public async Task<DeleteUserResponse> DeleteUserAsync(string userId)
         {
             // Deletion is sent as a GET with the id appended to the path.
-            var response = await _httpClient.CreateClient("ZenbetixWebAPI").GetAsync("/api/Users/DeleteUser/" + userId);
+            var response = await _httpClientFactory.CreateClient("ZenbetixWebAPI").GetAsync("/api/Users/DeleteUser/" + userId);
             var result = await response.Content.ReadFromJsonAsync<DeleteUserResponse>();
             return result;
         }
@@ -81,21 +81,21 @@ namespace IxreTec.Client.Services
         /// </summary>
         public async Task<bool> ChangeUserPassword(ChangePasswordRequest request)
         {
-           var response =  await _httpClient.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/ChangePassword", request);
+           var response =  await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/ChangePassword", request);
            var jsonString = await response.Content.ReadAsStringAsync();
            return response.IsSuccessStatusCode;
         }
 
         public async Task<UserInfoResponse> GetUserInfoAsync(string userId)
         {
-            var respose = await _httpClient.CreateClient("ZenbetixWebAPI").GetAsync("api/Users/UserInfo/" + userId);
+            var respose = await _httpClientFactory.CreateClient("ZenbetixWebAPI").GetAsync("api/Users/UserInfo/" + userId);
             var result = await respose.Content.ReadFromJsonAsync<UserInfoResponse>();
             return result;
         }
 
         public async Task<UpdateUserResponse> UpdateUserAsync(UpdateUserRequest updateUserRequest)
         {
-            var response = await _httpClient.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/UpdateUser", updateUserRequest);
+            var response = await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/UpdateUser", updateUserRequest);
             var result = await response.Content.ReadFromJsonAsync<UpdateUserResponse>();
             return result;
         }

@@ -47,8 +47,7 @@ namespace IxreTec.Client.Infrastructure
         public void NotifyUserLogout()
         {
             // Signs out in the UI only; the stored token is left in local storage.
-            var _authStatus = Task.FromResult(_anonymous);
-            NotifyAuthenticationStateChanged(_authStatus);
+            NotifyAuthenticationStateChanged(Task.FromResult(_anonymous));
         }
 
         /// <summary>

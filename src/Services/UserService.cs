@@ -63,7 +63,6 @@ namespace IxreTec.Client.Services
         public async Task<RegistrationResponse> RegisterAsync(RegistrationRequest request)
         {
             var response = await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/Register", request);
-            var jsonString = await response.Content.ReadAsStringAsync();
             var result = await response.Content.ReadFromJsonAsync<RegistrationResponse>();
             return result;
         }
@@ -82,7 +81,6 @@ namespace IxreTec.Client.Services
         public async Task<bool> ChangeUserPassword(ChangePasswordRequest request)
         {
            var response =  await _httpClientFactory.CreateClient("ZenbetixWebAPI").PostAsJsonAsync("/api/Users/ChangePassword", request);
-           var jsonString = await response.Content.ReadAsStringAsync();
            return response.IsSuccessStatusCode;
         }
 

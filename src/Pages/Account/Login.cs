@@ -39,7 +39,7 @@ namespace IxreTec.Client.Pages.Account
                 builder.CloseElement();
             }
             builder.OpenComponent<EditForm>(7);
-            builder.AddAttribute(8, "Model", (object)LoginViewModel);
+            builder.AddAttribute(8, "Model", LoginViewModel);
             builder.AddAttribute(9, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, SignInAsync));
             builder.AddAttribute(10, "ChildContent", (RenderFragment<EditContext>)(context => RenderFormFields));
             builder.CloseComponent();

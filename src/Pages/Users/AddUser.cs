@@ -48,7 +48,7 @@ namespace IxreTec.Client.Pages.Users
             }
 
             builder.OpenComponent<EditForm>(7);
-            builder.AddAttribute(8, "Model", (object)RegistrationRequest);
+            builder.AddAttribute(8, "Model", RegistrationRequest);
             builder.AddAttribute(9, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, CreateUser));
             // The form's EditContext is not used here. The fields read RegistrationRequest
             // directly, and it is the same object passed as Model.

@@ -44,7 +44,7 @@ namespace IxreTec.Client.Pages.Users
                 builder.AddMarkupContent(3, "<div class=\"alert alert-danger\"><p>تغییر گذرواژه انجام نشد</p></div>");
             }
             builder.OpenComponent<EditForm>(4);
-            builder.AddAttribute(5, "Model", (object)ChangePasswordRequest);
+            builder.AddAttribute(5, "Model", ChangePasswordRequest);
             builder.AddAttribute(6, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, ChangePasswordAsync));
             builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => BuildFormContent));
             builder.CloseComponent();

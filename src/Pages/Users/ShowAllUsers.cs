@@ -59,8 +59,6 @@ namespace IxreTec.Client.Pages.Users
                     builder.OpenElement(12, "tr");
 
                     builder.OpenElement(13, "td");
-                    // Each row repeats the same checkbox id, so the label "for" links are not
-                    // unique to one row.
                     builder.AddContent(14, item.UserId);
                     builder.CloseElement();
 
@@ -69,6 +67,8 @@ namespace IxreTec.Client.Pages.Users
                     builder.CloseElement();
 
                     builder.OpenElement(17, "td");
+                    // Each row repeats the same checkbox id, so the label "for" links are not
+                    // unique to one row.
                     if (item.IsActive == true)
                     {
                         builder.AddMarkupContent(18, "<input class=\"form-check-input\" type=\"checkbox\" value=\"\" id=\"flexCheckChecked\" disabled=\"disabled\" checked=\"checked\"><label class=\"form-check-label\" for=\"flexCheckChecked\"></label>");
